@@ -34,7 +34,7 @@ namespace MELVILIA.Config
         /// 删除废弃的文件
         /// </summary>
         /// <param name="files">相对于应用目录的文件相对路径</param>
-        public static string DeleteUnusedFiles(string[] files)
+        public static string DeleteUnusedFiles(params string[] files)
         {
             if (files == null)
             {
@@ -64,7 +64,7 @@ namespace MELVILIA.Config
         /// 删除废弃的目录
         /// </summary>
         /// <param name="folders">相对于应用目录的文件相对路径</param>
-        public static string DeleteUnusedFolders(string[] folders)
+        public static string DeleteUnusedFolders(params string[] folders)
         {
             if (folders == null)
             {

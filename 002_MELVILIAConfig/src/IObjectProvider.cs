@@ -17,7 +17,7 @@ namespace MELVILIA.Config
 		/// <summary>
 		/// The param array supplies the values passed when the object is created.
 		/// </summary>
-		object GetObject(Type object_type, object[] param);
+		object GetObject(Type object_type, params object[] param);
 		object GetObject(Type object_type, object[] param, Dictionary<string, object> customEnvironment);
 
 		// Попытка зарегистрировать метод GetObject как создатель

@@ -30,7 +30,7 @@ namespace MELVILIA.Config
 		/// <summary>
 		/// The returned action tells the child on that port whether to keep working or terminate.
 		/// </summary>
-		ChildAction SignalAndRcvAction(int port);
+		ChildServiceAction SignalAndRcvAction(int port);
 		void StopSignalling();
 		void UpdateStationId(Guid stationPermanentId, Guid blockedResorceId);
 		void StopService();
@@ -43,6 +43,6 @@ namespace MELVILIA.Config
 		ServiceDescription FindFreeServiceForRareUse();
 		SendMailParams SendParams { get; set; }
 		bool IsServiceStoped();
-		void SendToAllChildServices(ChildAction action);
+		void SendToAllChildServices(ChildServiceAction action);
 	}
 }

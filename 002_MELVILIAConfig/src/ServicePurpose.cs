@@ -8,6 +8,7 @@ namespace MELVILIA.Config
     Regular = 1,
     AutomaticProcessing,
     Dispatcher,
-    DedicatedAutoProcessor
+    DedicatedAutoProcessor,
+    FreeService
   }
 }
