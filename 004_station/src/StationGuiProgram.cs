@@ -203,8 +203,8 @@ namespace station
                 // general handler.
                 inZvit = stationSetup.InZvit;
 				// Sets the private static default icon of Form by reflection, so every form
-				// without its own icon shows the 1C or the standard icon.
-				typeof(Form).GetField("defaultIcon", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, is1C ? Properties.Resources._1CZVIT : Properties.Resources.new_soti);
+				// without its own icon shows the 1C or the standard icon (Mono names the field default_icon).
+				(typeof(Form).GetField("defaultIcon", BindingFlags.Static | BindingFlags.NonPublic) ?? typeof(Form).GetField("default_icon", BindingFlags.Static | BindingFlags.NonPublic)).SetValue(null, is1C ? Properties.Resources._1CZVIT : Properties.Resources.new_soti);
 
 				StringBuilder sParams = new StringBuilder();
 
@@ -293,6 +293,7 @@ namespace station
 						args.Append("\"");
 						args.Append(argv[1]);
 						args.Append("\"");
+						sParams.Clear(); // built above already; appending again would pass every argument twice
 						for(int i=2; i<argv.Length; i++)
 						{
 							if(sParams.Length>1)
