@@ -220,7 +220,7 @@ namespace MELVILIA.Client
                     };
                     ((NetTcpBinding)bindingObj).Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
                     ((NetTcpBinding)bindingObj).Security.Message.ClientCredentialType = MessageCredentialType.None;
-                    ((NetTcpBinding)bindingObj).ReliableSession.InactivityTimeout = TimeSpan.FromMinutes(1440);
+                    ((NetTcpBinding)bindingObj).ReliableSession?.InactivityTimeout = TimeSpan.FromMinutes(1440);
                     break;
                 case "http":
                     uri = "http://";
