@@ -26,8 +26,6 @@ namespace station
             _Status = new StatusString();
             _Status.Dock = DockStyle.Bottom;
             _Status.Height = 24;
-            // Mono reads Text when it creates the window and cannot take a null one.
-            _Status.Text = string.Empty;
             Controls.Add(_Status);
 
             _Timer = new Timer();

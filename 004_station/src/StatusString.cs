@@ -14,7 +14,8 @@ namespace station
 	public class StatusString: UserControl
 	{
 		private Timer _Timer;
-		private string _Text;
+		// Empty, not null: Mono reads Text when it creates the window and cannot take a null one.
+		private string _Text = string.Empty;
 		private int _LeftPos;
 		private int _TextPos;
 		

@@ -87,9 +87,8 @@ namespace Backend.Tests
                 StationLayout.CopyDir(layout.Files + "/setup", other + "/setup");
                 StationLayout.CopyDir(layout.Files + "/station", other + "/station");
                 File.WriteAllText(Path.Combine(other, "station", "only-on-the-service.txt"), "service");
-                string config = File.ReadAllText(Path.Combine(layout.Station, "station.exe.config"));
+                // station.exe.config names the first server already, so it stays pointed there.
                 int otherPort = layout.StartServer(other);
-                File.WriteAllText(Path.Combine(layout.Station, "station.exe.config"), config);
 
                 Assert.Equal(0, layout.Run("s", layout.Station, "-port", otherPort.ToString()));
                 Assert.Equal("service", File.ReadAllText(Path.Combine(layout.Station, "only-on-the-service.txt")));
