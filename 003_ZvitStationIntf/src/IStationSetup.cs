@@ -1,3 +1,7 @@
+/*
+ * Serializable file records and a service contract let a client list setup, station and monitored
+ * files, then fetch a file's bytes by name and path.
+ */
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +20,9 @@ namespace ZvitStationIntf
         public uint crc32;
     }
 
+    /// <summary>
+    /// Marked serializable like its items, so a whole list can be serialized as one value.
+    /// </summary>
     [Serializable]
     public class SetupFileList : List<SetupFileInfo>
     {
