@@ -113,7 +113,7 @@ namespace MELVILIA.Config
 
         public XmlNode[] GetNode(string path, string attribute, string val)
         {
-            XmlNodeList Nodes = prCfg.SelectNodes(path);
+            XmlNodeList Nodes = prCfg?.SelectNodes(path);
             var NodeList = new ArrayList();
             if (Nodes != null && Nodes.Count > 0)
             {
@@ -141,7 +141,7 @@ namespace MELVILIA.Config
 
         public XmlNodeList GetNode(string path)
         {
-            return prCfg.SelectNodes(path);
+            return prCfg?.SelectNodes(path) ?? new XmlDocument().ChildNodes;
         }
 
 

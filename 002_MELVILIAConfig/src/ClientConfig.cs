@@ -30,7 +30,7 @@ namespace MELVILIA.Config
 
         public XmlNode[] GetNode(string path, string attribute, string val)
         {
-            var result = _prCfg.SelectNodes(path);
+            var result = _prCfg?.SelectNodes(path);
             var arr = new ArrayList();
             if (result != null && result.Count > 0){
                 for (var i = 0; i < result.Count; i++)
@@ -60,7 +60,7 @@ namespace MELVILIA.Config
         /// <returns>制定的节点</returns>
         public XmlNodeList GetNode(string path)
         {
-            return _prCfg.SelectNodes(path);
+            return _prCfg?.SelectNodes(path) ?? new XmlDocument().ChildNodes;
         }
     }
 }

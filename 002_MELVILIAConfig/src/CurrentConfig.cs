@@ -48,8 +48,7 @@ namespace MELVILIA.Config
             _Configured = true;
 
             ServicePointManager.SecurityProtocol =
-                SecurityProtocolType.Ssl3 |
-                    SecurityProtocolType.Tls |
+                SecurityProtocolType.Tls |
                     SecurityProtocolType.Tls11 |
                     SecurityProtocolType.Tls12;
         }

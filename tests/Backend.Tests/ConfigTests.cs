@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using MELVILIA.Config;
 using Xunit;
 
@@ -17,6 +18,7 @@ namespace Backend.Tests
             CurrentConfig.LoadConfig(AppConfig.IFacesConfigFile);
 
             Assert.True(CurrentConfig.Configured);
+            Assert.Equal((SecurityProtocolType)0, ServicePointManager.SecurityProtocol & SecurityProtocolType.Ssl3);
             Assert.Equal("StationSetup.rem", CurrentConfig.Config.GetValue("Interfaces/Interface[@name='ZvitStationIntf.IStationSetup']", "uri"));
             Assert.Equal("", CurrentConfig.Config.GetValue("Interfaces/Interface", "missing"));
             Assert.Equal("", CurrentConfig.Config.GetValue("Nothing", "uri"));
@@ -39,6 +41,14 @@ namespace Backend.Tests
                 Assert.Equal("2", new AppConfig(file, true).GetValue("Item[@name='b']", "v"));
                 Assert.Equal("a", new ClientConfig().GetNode("Item", "v", "1").Single().Attributes["name"].Value);
                 Assert.Equal(2, new ClientConfig().GetNode("Item").Count);
+
+                // No MELVILIA section, or no client file, finds nothing.
+                File.WriteAllText(file, "<configuration />");
+                Assert.Empty(new AppConfig(file, true).GetNode("Item", "v", "1"));
+                Assert.Equal(0, new AppConfig(file, true).GetNode("Item").Count);
+                File.Delete(clientFile);
+                Assert.Empty(new ClientConfig().GetNode("Item", "v", "1"));
+                Assert.Equal(0, new ClientConfig().GetNode("Item").Count);
             }
             finally
             {
