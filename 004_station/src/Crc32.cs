@@ -63,7 +63,7 @@ namespace station
             {
                 // Each char is fed as two bytes, low byte first, so the checksum matches that of
                 // the UTF-16LE encoding of the string.
-                Int16 u = Convert.ToInt16(c);
+                UInt16 u = Convert.ToUInt16(c);
 
                 Byte bt2 = (Byte)((0xFF & u) ^ crc);
                 crc = (UInt32)((crc >> 8) ^ table[bt2]);
@@ -74,7 +74,7 @@ namespace station
         }
 
         //Обычно crc передается уже после инвертирования
-        public UInt32 Result { get { crc = ~crc; return crc; } }
+        public UInt32 Result { get { return ~crc; } }
 
         /// <summary>
         /// Читает поток по 1000 байт и считает CRC
@@ -122,10 +122,9 @@ namespace station
             }
             for (long i = 0; i < pSize; i++)
             {
-                // The index is the low 16 bits of the XOR, but the table has 256 entries, so only
-                // index values below 256 stay in range. The same pAddr is folded in pSize times;
+                // The index is the low byte of the XOR. The same pAddr is folded in pSize times;
                 // no memory is read.
-                pStartCRC = (gsCRC32_Table[(int)(UInt16)(pStartCRC ^ pAddr)] ^ (pStartCRC >> 8));
+                pStartCRC = (gsCRC32_Table[(int)(Byte)(pStartCRC ^ pAddr)] ^ (pStartCRC >> 8));
             }
             return pStartCRC;
         }

@@ -431,6 +431,7 @@ namespace station
             catch (Exception e)
             {
                 System.Windows.Forms.MessageBox.Show(e.ToString());
+                OpTypeS = OpType.OpError;
                 timer1.Enabled = true;
             }
             finally
@@ -1049,7 +1050,7 @@ namespace station
                         LinkStruct link = new LinkStruct();
                         foreach (string param in line.Split(';'))
                         {
-                            string[] keyval = param.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                            string[] keyval = param.Split(new char[] { '=' }, 2);
                             if (keyval.Length == 2)
                             {
                                 switch (keyval[0])

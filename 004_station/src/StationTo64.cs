@@ -36,7 +36,7 @@ namespace station
                         // Зарегистрирован клиент в Wow6432Node
                         // Добавляеи такого же клиента и в обычный реестр для нормального захвата СШ 64
                         if (rk32 == null)
-                            Registry.LocalMachine.CreateSubKey(path32); // Создаем ветку в обычном
+                            Registry.LocalMachine.CreateSubKey(path32).Close(); // Создаем ветку в обычном
 
                         // Opened read-only; it is only used to look up and build names, and writes
                         // go through Registry.LocalMachine.
@@ -55,7 +55,7 @@ namespace station
                                 string path_new = rk32.Name.Replace("HKEY_LOCAL_MACHINE\\", "") + reg.Replace(rk64.Name, ""); 
                                 // .. \Instance1 <- \Intellect\BusinessDocStation_{XXXXXXXXXXXXXXXXXX}
 
-                                Registry.LocalMachine.CreateSubKey(path_new);
+                                Registry.LocalMachine.CreateSubKey(path_new).Close();
 
                                 // Key names from RegistryKey.Name carry the HKEY_LOCAL_MACHINE
                                 // prefix, which must be removed before reopening under
@@ -96,11 +96,8 @@ namespace station
             {
                 using (RegistryKey rk = key.OpenSubKey(item))
                 {
-                    // Поиск только станций документов
-                    if (!item.ToUpper().Contains("BUSINESSDOCSTATION"))
-                        continue;
-
-                    string param = (string)rk.GetValue("PATH");
+                    // Поиск только станций документов; other keys are only searched below
+                    string param = item.ToUpper().Contains("BUSINESSDOCSTATION") ? (string)rk.GetValue("PATH") : null;
 
                     // Comparison ignores case and a trailing separator, so "C:\App\" and "c:\app"
                     // match.
@@ -129,7 +126,7 @@ namespace station
             {
                 // Keeps the value kind, so for example DWORD and multi-string values keep their
                 // types in the copy.
-                dst.SetValue(value_name, src.GetValue(value_name), src.GetValueKind(value_name));
+                dst.SetValue(value_name, src.GetValue(value_name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), src.GetValueKind(value_name));
             }
 
             foreach (string key_name in src.GetSubKeyNames())

@@ -56,9 +56,10 @@ namespace Backend.Tests
             {
                 layout.StartServer(layout.Files);
 
-                Assert.Equal(0, layout.Run("rcrs", layout.Station));
+                // The arguments after the folder reach ezvit once.
+                Assert.Equal(0, layout.Run("rcrs", layout.Station, "passed-on"));
                 Assert.True(File.Exists(Path.Combine(layout.Station, "TEMP", "station.exe")));
-                Assert.Single(File.ReadAllLines(layout.EzvitLog));
+                Assert.EndsWith("ezvit ran: passed-on RunStationExe", File.ReadAllLines(layout.EzvitLog).Single());
             }
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using MELVILIA.Config;
 using Microsoft.Win32;
 using station;
 using ZvitStationIntf;
@@ -71,31 +72,50 @@ namespace Backend.Tests
         [Fact]
         public void StationTo64_CopiesTheWow6432NodeStationOfThisFolder()
         {
-            string key = "BusinessDocStation_{" + Guid.NewGuid() + "}";
-            string source = @"software\Wow6432Node\IntellectService\" + key;
-            using (RegistryKey rk = Registry.LocalMachine.CreateSubKey(source))
+            // A station directly under IntellectService, then one under an instance key.
+            foreach (string parent in new[] { "", "Instance" + Guid.NewGuid().ToString("N") + @"\" })
             {
-                rk.SetValue("PATH", BaseDir);
-                rk.SetValue("Port", 9996, RegistryValueKind.DWord);
-                rk.CreateSubKey("Options").SetValue("Mode", "auto");
-            }
-            try
-            {
-                Type stationTo64 = typeof(StationGuiProgram).Assembly.GetType("station.StationTo64");
-                Assert.True((bool)stationTo64.GetMethod("CheckAndCopyRegister").Invoke(null, null));
-
-                using (RegistryKey copy = Registry.LocalMachine.OpenSubKey(@"software\IntellectService\" + key))
+                string key = parent + "BusinessDocStation_{" + Guid.NewGuid() + "}";
+                string top = key.Split('\\')[0];
+                using (RegistryKey rk = Registry.LocalMachine.CreateSubKey(@"software\Wow6432Node\IntellectService\" + key))
                 {
-                    Assert.Equal(BaseDir, copy.GetValue("PATH"));
-                    Assert.Equal(RegistryValueKind.DWord, copy.GetValueKind("Port"));
-                    Assert.Equal("auto", copy.OpenSubKey("Options").GetValue("Mode"));
+                    rk.SetValue("PATH", BaseDir);
+                    rk.SetValue("Port", 9996, RegistryValueKind.DWord);
+                    rk.CreateSubKey("Options").SetValue("Mode", "auto");
+                }
+                try
+                {
+                    Type stationTo64 = typeof(StationGuiProgram).Assembly.GetType("station.StationTo64");
+                    Assert.True((bool)stationTo64.GetMethod("CheckAndCopyRegister").Invoke(null, null));
+
+                    using (RegistryKey copy = Registry.LocalMachine.OpenSubKey(@"software\IntellectService\" + key))
+                    {
+                        Assert.Equal(BaseDir, copy.GetValue("PATH"));
+                        Assert.Equal(RegistryValueKind.DWord, copy.GetValueKind("Port"));
+                        Assert.Equal("auto", copy.OpenSubKey("Options").GetValue("Mode"));
+                    }
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(@"software\Wow6432Node\IntellectService\" + top, false);
+                    Registry.LocalMachine.DeleteSubKeyTree(@"software\IntellectService\" + top, false);
                 }
             }
-            finally
+        }
+
+        [Fact]
+        public void OnTimer_GoesToTheErrorStateWhenAStepThrows()
+        {
+            CurrentConfig.LoadConfig(AppConfig.IFacesConfigFile);
+            MELVILIAEnvironment.CurrEnvironment["remote_server"] = "127.0.0.1:" + StationLayout.FreePort();
+            StationHandler handler = new StationHandler(StationHandler.SetupType.Init, BaseDir, "", false, false);
+            // Neither file list is up to date, so the step asks the unreachable server for a free service.
+            handler.OpTypeS = StationHandler.OpType.OpSetupGetToTempRun;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
             {
-                Registry.LocalMachine.DeleteSubKeyTree(source, false);
-                Registry.LocalMachine.DeleteSubKeyTree(@"software\IntellectService\" + key, false);
+                Assert.Single(ShownMessages(() => handler.OnTimer(timer, () => { }, (text, isError) => { })));
             }
+            Assert.Equal(StationHandler.OpType.OpError, handler.OpTypeS);
         }
 
         [Fact]
@@ -117,6 +137,10 @@ namespace Backend.Tests
                 {
                     Assert.Equal(new Crc32().ComputeChecksum(bytes), new Crc32().ComputeChecksum(fs));
                 }
+
+                // CRC322 folds its byte in with the same table step.
+                MethodInfo fold = typeof(StationGuiProgram).Assembly.GetType("station.CRC322").GetMethod("s_Crc32");
+                Assert.Equal(new Crc32().ComputeChecksum(new byte[] { 0x41 }), ~(uint)(long)fold.Invoke(null, new object[] { 0xFFFFFFFFL, 0x41, 1L }));
             }
             finally
             {
@@ -142,10 +166,25 @@ namespace Backend.Tests
         }
 
         /// <summary>
-        /// Runs Main with no argument, closing each message box it shows; returns their texts and
-        /// checks the exit code -1.
+        /// Runs Main with no argument; returns the texts of its message boxes and checks the exit
+        /// code -1.
         /// </summary>
         private static List<string> RunMain()
+        {
+            int rc = 0;
+            List<string> texts = ShownMessages(() =>
+            {
+                StationGuiProgram.ExitCode = 0;
+                rc = StationGuiProgram.Main(new string[0]);
+            });
+            Assert.Equal(-1, rc);
+            return texts;
+        }
+
+        /// <summary>
+        /// Runs the action, closing each message box it shows; returns their texts.
+        /// </summary>
+        private static List<string> ShownMessages(Action action)
         {
             List<string> texts = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();
@@ -167,11 +206,15 @@ namespace Backend.Tests
                 }
             });
             watcher.Start();
-            StationGuiProgram.ExitCode = 0;
-            int rc = StationGuiProgram.Main(new string[0]);
-            done = true;
-            watcher.Join();
-            Assert.Equal(-1, rc);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                done = true;
+                watcher.Join();
+            }
             return texts;
         }
     }
