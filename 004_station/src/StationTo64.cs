@@ -96,7 +96,7 @@ namespace station
             {
                 using (RegistryKey rk = key.OpenSubKey(item))
                 {
-                    // Поиск только станций документов; other keys are only searched below
+                    // Поиск только станций документов; other keys are only searched for nested stations
                     string param = item.ToUpper().Contains("BUSINESSDOCSTATION") ? (string)rk.GetValue("PATH") : null;
 
                     // Comparison ignores case and a trailing separator, so "C:\App\" and "c:\app"
