@@ -9,10 +9,10 @@ if [ -z "$DISPLAY" ]; then exec xvfb-run -a bash stubs/run-station.sh "$@"; fi
 dotnet build Backend.sln -v q -nologo >/dev/null
 OUT=$PWD/out; BIN=bin/Debug/net48
 mkdir -p "$OUT/files/setup" "$OUT/station/config" "$OUT/appdata" "$OUT/home/Desktop"
-cp -r 004_station/$BIN/. "$OUT/files/setup/"
+cp -r station/$BIN/. "$OUT/files/setup/"
 cp -r stubs/SetupServer/files/station "$OUT/files/"
 cp stubs/ezvit/$BIN/ezvit.exe "$OUT/files/station/"
-[ -f "$OUT/station/station.exe" ] || cp -r 004_station/$BIN/. "$OUT/station/"
+[ -f "$OUT/station/station.exe" ] || cp -r station/$BIN/. "$OUT/station/"
 cp stubs/SetupServer/files/station/config/global_client.config "$OUT/station/config/"
 export MONO_IOMAP=all APPDATA="$OUT/appdata" HOME="$OUT/home"
 mono stubs/SetupServer/$BIN/SetupServer.exe 9996 "$OUT/files" & SERVER=$!

@@ -21,10 +21,10 @@ namespace Backend.Tests
 
         public StationLayout()
         {
-            CopyDir(Bin("004_station"), Path.Combine(Files, "setup"));
+            CopyDir(Bin("station"), Path.Combine(Files, "setup"));
             CopyDir(Path.Combine(Repo, "stubs", "SetupServer", "files", "station"), Path.Combine(Files, "station"));
             File.Copy(Path.Combine(Bin("stubs/ezvit"), "ezvit.exe"), Path.Combine(Files, "station", "ezvit.exe"));
-            CopyDir(Bin("004_station"), Station);
+            CopyDir(Bin("station"), Station);
             CopyDir(Path.Combine(Files, "station", "config"), Path.Combine(Station, "config"));
             Directory.CreateDirectory(AppData);
             Directory.CreateDirectory(Path.Combine(Home, "Desktop"));
