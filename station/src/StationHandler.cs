@@ -21,7 +21,7 @@ namespace station
 
         public const string EXE = "station.exe";
         
-        private const string STATION_EXE = "ezvit.exe";
+        private const string EZVIT_EXE = "ezvit.exe";
         private const string EZVITINFO_EXE = "ezvitinfo.exe";
         private const string STATION_TMP_OLD = "zvit9sttupdate";
         private const string STATION_TMP = "TEMP";
@@ -262,12 +262,12 @@ namespace station
                             {
                                 currDir = currDir.Remove(currDir.Length - 1);
                             }
-                            string RestArqFolder = Path.Combine(currDir, StationHandler.EXE);
+                            string rcrsExe = Path.Combine(currDir, StationHandler.EXE);
 
-                            string RestArq = "rcrs " + "\"" + currDir + "\" " + (eZvitInfoKilled ? "EINFO \"1\"" : string.Empty) + " " + port + " " + RestArgv;
+                            string rcrsArgs = "rcrs " + "\"" + currDir + "\" " + (eZvitInfoKilled ? "EINFO \"1\"" : string.Empty) + " " + port + " " + RestArgv;
                           
-                            i.FileName = RestArqFolder;
-                            i.Arguments = RestArq;
+                            i.FileName = rcrsExe;
+                            i.Arguments = rcrsArgs;
                             i.UseShellExecute = true;
 
 
@@ -320,12 +320,12 @@ namespace station
                             currDirBase = currDirBase.Remove(currDirBase.Length - 1);
                         }
 
-                        string RestArqFolder1 = Path.Combine(GetTempDir(), StationHandler.EXE);
+                        string rsExe = Path.Combine(GetTempDir(), StationHandler.EXE);
 
-                        string RestArq1 = "rs " + "\"" + currDirBase + "\" " + (eZvitInfoKilled ? "EINFO \"1\" " : string.Empty) + port1 + RestArgv;
+                        string rsArgs = "rs " + "\"" + currDirBase + "\" " + (eZvitInfoKilled ? "EINFO \"1\" " : string.Empty) + port1 + RestArgv;
 
-                        i1.FileName = RestArqFolder1;
-                        i1.Arguments = RestArq1;
+                        i1.FileName = rsExe;
+                        i1.Arguments = rsArgs;
                         i1.UseShellExecute = true;
 
                         using (Process p = Process.Start(i1))
@@ -361,9 +361,9 @@ namespace station
                                         if ( !int.TryParse(attrs[i + 1].Trim('"'), out iPort) )
                                             break;
     
-                                        Object portAddr = ((IDictionary<string, object>)MELVILIAEnvironment.CurrEnvironment)["remote_server"];
+                                        Object remoteServer = MELVILIAEnvironment.CurrEnvironment["remote_server"];
                                         ServiceDescription sd = new ServiceDescription
-                                            (new ZEndPoint( portAddr.ToString().Split(':')[0], iPort), null, ServicePurpose.FreeService);
+                                            (new ZEndPoint( remoteServer.ToString().Split(':')[0], iPort), null, ServicePurpose.FreeService);
                                         MELVILIAEnvironment.SwitchToService(sd);
                                         try
                                         {
@@ -602,13 +602,13 @@ namespace station
         public static String GetTempDir()
         {
 
-            IStationSetup IStationS = MELVILIAEnvironment.GetObject<IStationSetup>();
-            Boolean Is1C = IStationS.Is1C;
+            IStationSetup stationSetup = MELVILIAEnvironment.GetObject<IStationSetup>();
+            Boolean is1C = stationSetup.Is1C;
             
 
                 String res;
 
-                if (Is1C)
+                if (is1C)
                 {
                     res = Path.Combine(System.IO.Path.GetTempPath(), STATION_TMP_OLD);
                 }
@@ -859,7 +859,7 @@ namespace station
 
         public static void RunEzvit(String stationDir, String restArgv)
         {
-            String fullPath = Path.Combine(stationDir, STATION_EXE);
+            String fullPath = Path.Combine(stationDir, EZVIT_EXE);
             CreateLinkByList(stationDir);
             ProcessStartInfo i = new ProcessStartInfo();
             i.FileName = fullPath;
@@ -950,49 +950,46 @@ namespace station
 
             string desctop_path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory).TrimEnd('\\');
 
-            string Sid = string.Format(@"{0}\{1}.lnk", desctop_path, Name);
+            string linkPath = string.Format(@"{0}\{1}.lnk", desctop_path, Name);
 
-            if (File.Exists(Sid))
+            if (File.Exists(linkPath))
             {
-                bool f = true;
+                bool nameTaken = true;
                 int i = 1;
-                while (f)
+                while (nameTaken)
                 {
                     i++;
-                    Sid = string.Format(@"{0}\{1} ({2}).lnk", desctop_path, Name, i);
-                    if (!File.Exists(Sid))
+                    linkPath = string.Format(@"{0}\{1} ({2}).lnk", desctop_path, Name, i);
+                    if (!File.Exists(linkPath))
                     {
-                        f = false;
+                        nameTaken = false;
                     }
                 }
             }
 
 
-            IWshRuntimeLibrary.IWshShortcut B_R = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(Sid);
-            B_R.TargetPath = Exefile;
-            B_R.Arguments = Fileargs;
-            B_R.WorkingDirectory = Workpath;
-            B_R.IconLocation = Iconpath;
-            B_R.Save();
-            SaveLinkLog(Sid, Exefile, Fileargs, pathRoot);
+            IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(linkPath);
+            shortcut.TargetPath = Exefile;
+            shortcut.Arguments = Fileargs;
+            shortcut.WorkingDirectory = Workpath;
+            shortcut.IconLocation = Iconpath;
+            shortcut.Save();
+            SaveLinkLog(linkPath, Exefile, Fileargs, pathRoot);
 
         }
 
         private static bool CheckLink(string Exefile, string Fileargs, string pathRoot)
         {
-            bool f = false;
+            bool found = false;
             try
             {
                 object str = "AllUsersDesktop";
                 foreach (string file in Directory.GetFiles(_WshShell.SpecialFolders.Item(ref str).ToString(), "*lnk", SearchOption.TopDirectoryOnly))
                 {
-                    string FileOnDesk = Path.GetFileName(file);
-
-
-                    IWshRuntimeLibrary.IWshShortcut B_R = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(file);
-                    if (Exefile.ToUpper() == B_R.TargetPath.ToUpper() && B_R.Arguments.ToUpper() == Fileargs.ToUpper())
+                    IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(file);
+                    if (Exefile.ToUpper() == shortcut.TargetPath.ToUpper() && shortcut.Arguments.ToUpper() == Fileargs.ToUpper())
                     {
-                        f = true;
+                        found = true;
                         SaveLinkLog(file, Exefile, Fileargs, pathRoot);
                     }
                 }
@@ -1003,17 +1000,14 @@ namespace station
             string desctop_path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory).TrimEnd('\\');
             foreach (string file in Directory.GetFiles(desctop_path, "*lnk", SearchOption.TopDirectoryOnly))
             {
-                string FileOnDesk = Path.GetFileName(file);
-
-
-                IWshRuntimeLibrary.IWshShortcut B_R = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(file);
-                if (Exefile.ToUpper() == B_R.TargetPath.ToUpper() && B_R.Arguments.ToUpper() == Fileargs.ToUpper())
+                IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)_WshShell.CreateShortcut(file);
+                if (Exefile.ToUpper() == shortcut.TargetPath.ToUpper() && shortcut.Arguments.ToUpper() == Fileargs.ToUpper())
                 {
-                    f = true;
+                    found = true;
                     SaveLinkLog(file, Exefile, Fileargs, pathRoot);
                 }
             }
-            return f;
+            return found;
         }
 
         private static void SaveLinkLog(string linkPath, string Exefile, string Fileargs, string pathRoot)
