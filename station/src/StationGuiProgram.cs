@@ -224,7 +224,7 @@ namespace station
 					sParams.Append("\"");
 				}
 
-                if(!is1C && argv.Length>3 && argv[2]==EZVITINFO && argv[3].ToString()=="1"){
+                if(!is1C && argv.Length>3 && argv[2]==EZVITINFO && argv[3]=="1"){
                     isKillEzvitInfo = true;
                 }
 					
@@ -267,7 +267,7 @@ namespace station
 				}
 				args.Append(sParams);
 
-				info.FileName = Path.Combine(Path.GetDirectoryName(typeof(StationGuiProgram).Assembly.Location), "station.exe");
+				info.FileName = Path.Combine(Path.GetDirectoryName(typeof(StationGuiProgram).Assembly.Location), StationHandler.EXE);
 				info.Arguments = args.ToString();
 				info.UseShellExecute = true;
 
@@ -312,7 +312,7 @@ namespace station
 						args.Append(sParams);
 
 						// Started from the temp folder and not waited for.
-						info.FileName = Path.Combine(StationHandler.GetTempDir(), "station.exe");
+						info.FileName = Path.Combine(StationHandler.GetTempDir(), StationHandler.EXE);
 						info.Arguments = args.ToString();
 						info.UseShellExecute = true;
 
@@ -363,7 +363,7 @@ namespace station
 				}
 				args.Append(sParams);
 
-				info.FileName = Path.Combine(Path.GetDirectoryName(typeof(StationGuiProgram).Assembly.Location), "station.exe");
+				info.FileName = Path.Combine(Path.GetDirectoryName(typeof(StationGuiProgram).Assembly.Location), StationHandler.EXE);
 				info.Arguments = args.ToString();
 				info.UseShellExecute = true;
                 
@@ -408,7 +408,7 @@ namespace station
 					sParams.Append("\"");
 				}
 
-                if (!is1C && argv.Length > 3 && argv[2] == EZVITINFO && argv[3].ToString() == "1")
+                if (!is1C && argv.Length > 3 && argv[2] == EZVITINFO && argv[3] == "1")
                 {
                     isKillEzvitInfo = true;
                 }

@@ -264,7 +264,7 @@ namespace station
                             }
                             string rcrsExe = Path.Combine(currDir, StationHandler.EXE);
 
-                            string rcrsArgs = "rcrs " + "\"" + currDir + "\" " + (eZvitInfoKilled ? "EINFO \"1\"" : string.Empty) + " " + port + " " + RestArgv;
+                            string rcrsArgs = StationGuiProgram.RUN_COPY_RUN_SETUP_KEY + " " + "\"" + currDir + "\" " + (eZvitInfoKilled ? StationGuiProgram.EZVITINFO + " \"1\"" : string.Empty) + " " + port + " " + RestArgv;
                           
                             i.FileName = rcrsExe;
                             i.Arguments = rcrsArgs;
@@ -322,7 +322,7 @@ namespace station
 
                         string rsExe = Path.Combine(GetTempDir(), StationHandler.EXE);
 
-                        string rsArgs = "rs " + "\"" + currDirBase + "\" " + (eZvitInfoKilled ? "EINFO \"1\" " : string.Empty) + port1 + RestArgv;
+                        string rsArgs = StationGuiProgram.RUN_SETUP_KEY + " " + "\"" + currDirBase + "\" " + (eZvitInfoKilled ? StationGuiProgram.EZVITINFO + " \"1\" " : string.Empty) + port1 + RestArgv;
 
                         i1.FileName = rsExe;
                         i1.Arguments = rsArgs;
