@@ -32,7 +32,7 @@ namespace station
                 {
                     if ((temp & 1) == 1)
                     {
-                        temp = (UInt32)((temp >> 1) ^ poly);
+                        temp = (temp >> 1) ^ poly;
                     }
                     else
                     {
@@ -48,7 +48,7 @@ namespace station
             for (int i = 0; i < bytes.Length; i++)
             {
                 Byte index = (Byte)(((crc) & 0xff) ^ bytes[i]);
-                crc = (UInt32)((crc >> 8) ^ table[index]);
+                crc = (crc >> 8) ^ table[index];
             }
             // Inverts the stored state itself, so a second call on the same instance continues
             // from the inverted value unless Clear is called first.
@@ -66,10 +66,10 @@ namespace station
                 UInt16 u = Convert.ToUInt16(c);
 
                 Byte bt2 = (Byte)((0xFF & u) ^ crc);
-                crc = (UInt32)((crc >> 8) ^ table[bt2]);
+                crc = (crc >> 8) ^ table[bt2];
 
                 Byte bt1 = (Byte)((0xFF00 & u) >> 8 ^ crc);
-                crc = (UInt32)((crc >> 8) ^ table[bt1]);
+                crc = (crc >> 8) ^ table[bt1];
             }
         }
 
@@ -90,7 +90,7 @@ namespace station
                 for (int i = 0; i < ret; i++)
                 {
                     Byte index = (Byte)(((crc) & 0xff) ^ bytes[i]);
-                    crc = (UInt32)((crc >> 8) ^ table[index]);
+                    crc = (crc >> 8) ^ table[index];
                 }
             }
 
@@ -124,7 +124,7 @@ namespace station
             {
                 // The index is the low byte of the XOR. The same pAddr is folded in pSize times;
                 // no memory is read.
-                pStartCRC = (gsCRC32_Table[(int)(Byte)(pStartCRC ^ pAddr)] ^ (pStartCRC >> 8));
+                pStartCRC = (gsCRC32_Table[(Byte)(pStartCRC ^ pAddr)] ^ (pStartCRC >> 8));
             }
             return pStartCRC;
         }
