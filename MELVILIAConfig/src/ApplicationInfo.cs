@@ -30,8 +30,8 @@ namespace MELVILIA.Config
         public static ApplicationInfo FromString(string data)
         {
             var dic = new ApplicationInfo();
-            var arrData1 = data.Split('\n');
-            foreach (var item in arrData1)
+            var lines = data.Split('\n');
+            foreach (var item in lines)
             {
                 if (item.Trim() == "" || item.IndexOf('=') <= 0) continue;
                 var key = item.Substring(0, item.IndexOf('='));
