@@ -77,7 +77,7 @@ namespace station.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Станція: Не знайдено сервер з адресою: {0}. Перевірить Ваше з&apos;єднання з мережею, чи вказано правильно назву сервера.. Looks up a localized string similar to Станція: Не знайдено сервер з адресою: {0}
+        ///   Looks up a localized string similar to Станція: Не знайдено сервер з адресою: {0}
         ///Змініть параметри в конфігураційному файлі
         ///Перевірить Ваше з&apos;єднання з мережею, чи вказано правильно назву сервера.
         ///  .
