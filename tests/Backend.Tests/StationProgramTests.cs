@@ -14,7 +14,7 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// StationGuiProgram.Main's guards, and the station rules that its jobs rest on, in this
+    /// StationGuiProgram.Main's guards, and the station rules that its modes rest on, in this
     /// process.
     /// </summary>
     public class StationProgramTests
